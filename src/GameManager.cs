@@ -48,13 +48,15 @@ public class GameManager : MonoBehaviour
 	{
 		// Level prefabs live under Resources/Levels and are named by three-digit number, e.g.
 		// "007"; SpawnNextLevel parses that name back to an int.
-		m_LevelToSpawn = Resources.Load<LevelPrefab>("Levels/"+levelName);
+		LevelPrefab levelToSpawn = Resources.Load<LevelPrefab>("Levels/"+levelName);
 
-		if(m_LevelToSpawn == null)
+		if(levelToSpawn == null)
 		{
 			// On a missing level nothing is torn down, so the current level stays intact.
 			return false;
 		}
+
+		m_LevelToSpawn = levelToSpawn;
 
 		// Pools must be emptied before building, otherwise the previous level's tiles and items
 		// would stay on screen.
