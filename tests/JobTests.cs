@@ -58,7 +58,7 @@ public class JobTests
 		Assert.True(UI.m_HUDTransform.gameObject.activeSelf);
 
 		Assert.Equal(new[] { 4, 12, 9 }, new[] { Game.m_SandPoolCorner, Game.m_SandPoolSide, Game.m_SandPoolCenter }.Select(p => p.GetNumActiveObjects()));
-		Assert.Equal(new[] { (-1, 0), (0, 1) }, Object.FindObjectsOfType<InteractiveItem>().Where(i => i.m_Type == InteractiveItem.ItemType.Bush).Select(Tile).OrderBy(t => t));
+		Assert.Equal(new[] { (-2, 1), (-1, 0), (0, 1) }, Object.FindObjectsOfType<InteractiveItem>().Where(i => i.m_Type == InteractiveItem.ItemType.Bush).Select(Tile).OrderBy(t => t));
 		Assert.Equal((-2, -2), Tile(Player));
 		Assert.Equal(3.75f, Game.m_MainCamera.orthographicSize);
 
@@ -108,7 +108,7 @@ public class JobTests
 		Run(2.8f);
 		Assert.Equal(0, Game.m_BushPool.GetNumActiveObjects());
 		Run(0.2f);
-		Assert.Equal(2, Game.m_BushPool.GetNumActiveObjects());
+		Assert.Equal(3, Game.m_BushPool.GetNumActiveObjects());
 		Assert.Equal((-2, -2), Tile(Player));
 
 		Play("003");
@@ -124,15 +124,20 @@ public class JobTests
 		Press(KeyCode.RightArrow);
 		Press(KeyCode.UpArrow);
 		Press(KeyCode.UpArrow);
-		InteractiveItem[] bushes = { At(-1, 0), At(0, 1) };
+		InteractiveItem[] bushes = { At(-1, 0), At(-2, 1) };
+		InteractiveItem shelter = At(0, 1);
 		Press(KeyCode.Space, 2.9f);
 		Assert.All(bushes, b => Assert.False(b.m_PlaneObj.activeSelf));
 		Assert.All(bushes, b => Assert.True(b.m_DeathAnim.gameObject.activeSelf));
 		Run(0.5f);
 		Assert.All(bushes, b => Assert.False(b.gameObject.activeSelf));
-		List<(int, int)> waves = Object.FindObjectsOfType<WaterWave>().Select(Tile).ToList();
-		Assert.Contains((-2, 0), waves);
-		Assert.Contains((-1, 1), waves);
+		Assert.True(shelter.m_PlaneObj.activeSelf);
+		Assert.Contains((-2, 0), Object.FindObjectsOfType<WaterWave>().Select(Tile));
+		string log = Run(4.0f);
+		Assert.False(shelter.gameObject.activeSelf);
+		Assert.False(Game.IsPlayerDead());
+		Assert.Contains("sound: Win", log);
+		Assert.DoesNotContain("sound: Death", log);
 
 		Play("003");
 		InteractiveItem first = At(2, 0);

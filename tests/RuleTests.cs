@@ -30,7 +30,7 @@ public class RuleTests
 		Play("002");
 		Assert.False(Game.LoadLevel("999"));
 		Assert.Equal(5.0f, Game.GetCurrentLevelSize().x);
-		Assert.Equal(2, Game.m_BushPool.GetNumActiveObjects());
+		Assert.Equal(3, Game.m_BushPool.GetNumActiveObjects());
 		Press(KeyCode.RightArrow);
 		Assert.Equal((-1, -2), Tile(Player));
 	}
