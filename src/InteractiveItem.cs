@@ -92,7 +92,8 @@ public class InteractiveItem : MonoBehaviour
 	{
 		// check to see if there is an item in the way
 		RaycastHit rayHit;
-		// Pushing a log chain-pushes whatever item is ahead, unless that item is a rock.
+		// Pushing a log chain-pushes whatever item is ahead, unless that item is a rock or is itself
+		// blocked.
 		if(Physics.Raycast(transform.position, direction, out rayHit, 1.0f))
 		{
 			// Cast was hit
@@ -107,6 +108,11 @@ public class InteractiveItem : MonoBehaviour
 				}
 
 				item.DoLogMove(direction);
+				if(item.m_DistRemainingToMove <= 0.0f)
+				{
+					// The item ahead stayed put, so this one does too.
+					return;
+				}
 			}
 		}
 

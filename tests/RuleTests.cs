@@ -58,7 +58,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void AWashedLogPushesTheItemAheadButNotARock()
+	public void AWashedLogPushesTheItemAheadButNotARockOrABlockedItem()
 	{
 		Play("003");
 		InteractiveItem log = At(2, 0);
@@ -73,6 +73,12 @@ public class RuleTests
 		log.DoLogMove(new Vector3(-1.0f, 0.0f, 0.0f));
 		Run(0.5f);
 		Assert.Equal((2, -1), Tile(log));
+
+		At(1, -1).transform.position = new Vector3(2.0f, 1.0f, -3.0f);
+		log.DoLogMove(new Vector3(0.0f, 0.0f, -1.0f));
+		Run(0.5f);
+		Assert.Equal((2, -1), Tile(log));
+		Assert.Equal((2, -2), Tile(other));
 	}
 
 	[Fact]
