@@ -17,7 +17,6 @@ public class PlayerControls : MonoBehaviour
 	private float m_VerAxis;
 	private float m_DistRemainingToMove;
 	private Vector3 m_DirectionToMove;
-	private Vector2 m_LevelSize;
 
 	private Transform m_ItemToMove;
 	private Transform m_ItemOldParent;

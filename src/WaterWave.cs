@@ -21,8 +21,6 @@ public class WaterWave : MonoBehaviour
 
     bool m_HasBeenStopped;
 
-    Material m_TempMaterial;
-
     // Update is called once per frame
     void Update()
     {
